@@ -8,7 +8,7 @@ namespace Common.Core.Activities.Deletors {
   using Common.SharedObject;
   using Common.SharedObject.Conversations;
 
-  using Evrifen.Service.Utilities.Exceptions;
+  using Emiko.Service.Utilities.Exceptions;
 
   using Unity;
 

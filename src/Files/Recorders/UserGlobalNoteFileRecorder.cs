@@ -1,3 +1,4 @@
+using System;
 using System.Configuration;
 using NLog;
 using Emiko.Service.Utilities;
@@ -8,7 +9,7 @@ namespace Common.Core.Files.Recorders
     /// Holds the user and entity ids that place an overall rating page under Users/{user}/Notes on
     /// FTP and on the public site.
     /// </summary>
-    public class UserGlobalNoteFileRecorder : SeoFileLocalRecorder, IUserGlobalNoteFileRecorder
+    public class UserGlobalNoteFileRecorder : SeoFileLocalRecorder, IUserGlobalNoteFileRecorder, IUserNoteFileRecorder
     {
         private string _userId;
         private string _entityId;
@@ -26,6 +27,14 @@ namespace Common.Core.Files.Recorders
         {
             _userId = userId;
             _entityId = entityId;
+        }
+
+        /// <summary>
+        /// A single note's page sits beside the global pages, named by the note id.
+        /// </summary>
+        public void InitData(string userId, Guid noteId)
+        {
+            InitData(userId, noteId.ToString());
         }
 
         public override string GetPublicPathFile()

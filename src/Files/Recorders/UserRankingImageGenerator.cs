@@ -9,6 +9,7 @@ using OpenQA.Selenium;
 using OpenQA.Selenium.Chrome;
 using OpenQA.Selenium.Support.UI;
 using Unity;
+using Unity.Resolution;
 using Emiko.Service.Utilities;
 using Common.Core.Images.Recorders;
 

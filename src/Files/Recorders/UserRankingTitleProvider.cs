@@ -65,12 +65,12 @@ namespace Common.Core.Files.Recorders
                 case UserRankingType.SeriesByActor:
 
                     var userSeriesByActorRanking = (UserSeriesByActorRanking) userRanking;
-                    return $"classement des séires de l'acteur {userSeriesByActorRanking.Actor.GetName()}";
+                    return $"classement des séries de l'acteur {userSeriesByActorRanking.Actor.GetName()}";
 
                 case UserRankingType.SeriesByTag:
 
                     var userSeriesByTagRanking = (UserSeriesByTagRanking) userRanking;
-                    return $"classement des films pour le tag {userSeriesByTagRanking.Tag}";
+                    return $"classement des séries pour le tag {userSeriesByTagRanking.Tag}";
 
                 case UserRankingType.Seasons:
 

@@ -3,7 +3,7 @@ using System.Configuration;
 using Common.SharedObject.Cinemas;
 using Common.SharedObject.Persons;
 using Common.SharedObject.PersonBases;
-using Evrifen.Service.Utilities;
+using Emiko.Service.Utilities;
 
 namespace Common.Core.Images.Recorders
 {

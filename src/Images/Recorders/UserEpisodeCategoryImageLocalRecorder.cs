@@ -1,6 +1,6 @@
 using System;
 using System.Configuration;
-using Evrifen.Service.Utilities;
+using Emiko.Service.Utilities;
 
 namespace Common.Core.Images.Recorders
 {

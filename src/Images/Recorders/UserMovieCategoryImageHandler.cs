@@ -9,8 +9,8 @@ using Common.SharedObject.Conversations;
 using Common.Updaters._Series;
 using Common.Updaters.Movies;
 using Common.Updaters.Users;
-using Evrifen.Service.Utilities;
-using Evrifen.Service.Utilities.Exceptions;
+using Emiko.Service.Utilities;
+using Emiko.Service.Utilities.Exceptions;
 using NLog;
 using Unity;
 

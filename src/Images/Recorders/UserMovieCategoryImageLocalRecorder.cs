@@ -1,7 +1,7 @@
 using System;
 using System.Configuration;
 using System.IO;
-using Evrifen.Service.Utilities;
+using Emiko.Service.Utilities;
 
 namespace Common.Core.Images.Recorders
 {

@@ -2,12 +2,13 @@ using System;
 using System.Configuration;
 using System.Net;
 using Common.PageParsers;
-using Evrifen.Service.Utilities;
+using Emiko.Service.Utilities;
 using NLog;
 using OpenQA.Selenium;
 using OpenQA.Selenium.Chrome;
 using OpenQA.Selenium.Support.UI;
 using Unity;
+using Unity.Resolution;
 
 namespace Common.Core.Images.Recorders
 {
@@ -71,7 +72,7 @@ namespace Common.Core.Images.Recorders
         {
             if(userId.IsNullOrEmpty())
                 throw new ArgumentNullException(nameof(userId));
-            if(userId.IsNullOrEmpty())
+            if(elementId.IsNullOrEmpty())
                 throw new ArgumentNullException(nameof(elementId));
             try
             {

@@ -12,6 +12,7 @@ using Emiko.Service.Utilities;
 using Emiko.Service.Utilities.Exceptions;
 using NLog;
 using Unity;
+using Unity.Resolution;
 
 namespace Common.Core.Note.Builders
 {

@@ -2,6 +2,7 @@ using Common.Containers;
 using Common.SharedObject.Conversations;
 using NLog;
 using Unity;
+using Unity.Resolution;
 
 namespace Common.Core._Series.Episodes.Notes
 {

@@ -1,0 +1,14 @@
+using Common.SharedObject;
+
+namespace Common.Core.Search.Cache.Models
+{
+    public interface ISearchedEntityFactory
+    {
+        SearchedEntity Create(string entityId, string name, SearchedEntityType type, string photo, int pertinence, string description);
+    }
+
+    public interface ISearchedEntityBuilder
+    {
+        void Build(ISearcheable searcheable, SearchedEntityType type);
+    }
+}
