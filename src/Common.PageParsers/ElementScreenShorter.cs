@@ -28,7 +28,8 @@ namespace Common.PageParsers
         /// </summary>
         public string ScreenShort(IWebDriver driver, IWebElement element, IImageLocalRecorder recorder)
         {
-            var path = recorder.GetLocalPathFile();
+            // The recorders write local paths with Windows separators.
+            var path = recorder.GetLocalPathFile().Replace('\\', Path.DirectorySeparatorChar);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             _logger.Info($"capture element into {path}");
             File.WriteAllBytes(path, ((ITakesScreenshot) element).GetScreenshot().AsByteArray);
