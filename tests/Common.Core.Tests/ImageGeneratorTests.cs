@@ -3,12 +3,8 @@ using System.Configuration;
 using System.Drawing;
 using System.IO;
 using System.Net;
-using Common.Containers;
 using Common.Core.Files.Recorders;
 using Common.Core.Images.Recorders;
-using NLog;
-using Unity;
-using Unity.Resolution;
 using Xunit;
 using static Common.Core.Tests.TestData;
 
@@ -23,8 +19,6 @@ namespace Common.Core.Tests
         {
             TestServers.Start();
         }
-
-        public static T Resolve<T>() => UnityContainerCommon.GetContainer().Resolve<T>(new ParameterOverride("logger", LogManager.CreateNullLogger()));
 
         /// <summary>
         /// The width of the PNG stored on the FTP server under Users/{user}/{path}, read from the
@@ -75,7 +69,7 @@ namespace Common.Core.Tests
             TestServers.Start();
             var user = NewId();
 
-            var address = ImageGeneratorTests.Resolve<IUserRankingImageGenerator>().GetImage(user, "r1", type);
+            var address = Resolve<IUserRankingImageGenerator>().GetImage(user, "r1", type);
 
             Assert.EndsWith($"/Users/{user}/Rankings/{fileName}", address);
             Assert.True(ImageGeneratorTests.StoredWidth(user, $"Rankings/{fileName}") > 0);

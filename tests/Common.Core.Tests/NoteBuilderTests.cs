@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Common.Containers;
 using Common.Core.Note.Builders;
 using Common.SharedObject;
 using Common.SharedObject.Cinemas;
@@ -10,9 +9,6 @@ using Common.SharedObject.ESeries;
 using Common.SharedObject.PersonBases;
 using Common.SharedObject.Persons;
 using Emiko.Service.Utilities.Exceptions;
-using NLog;
-using Unity;
-using Unity.Resolution;
 using Xunit;
 using static Common.Core.Tests.TestData;
 
@@ -32,8 +28,6 @@ namespace Common.Core.Tests
             _roleNote = new RoleNote { Id = Guid.NewGuid(), Noter = _user, Note = 5, Person = new Person { Id = "p2" } };
             Store.Save(new UserConversations { Id = _user, Movies = new LikedElements<MovieLiked> { Elements = new List<MovieLiked>() } });
         }
-
-        private static T Resolve<T>() => UnityContainerCommon.GetContainer().Resolve<T>(new ParameterOverride("logger", LogManager.CreateNullLogger()));
 
         /// <summary>
         /// The member's notes beside another member's, the role note under the second actor.

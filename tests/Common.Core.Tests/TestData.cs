@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using Common.Containers;
 using Common.SharedObject;
 using Common.SharedObject.ESeries;
 using Common.Stubs;
+using NLog;
+using Unity;
+using Unity.Resolution;
 
 namespace Common.Core.Tests
 {
@@ -15,6 +19,11 @@ namespace Common.Core.Tests
         private static readonly Lazy<DocumentStore> LazyStore = new Lazy<DocumentStore>(DocumentStore.Register);
 
         public static DocumentStore Store => LazyStore.Value;
+
+        /// <summary>
+        /// Resolves from the shared container as the program does, with a logger that writes nothing.
+        /// </summary>
+        public static T Resolve<T>() => UnityContainerCommon.GetContainer().Resolve<T>(new ParameterOverride("logger", LogManager.CreateNullLogger()));
 
         public static string NewId() => Guid.NewGuid().ToString("N");
 
