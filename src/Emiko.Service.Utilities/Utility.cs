@@ -21,8 +21,6 @@ namespace Emiko.Service.Utilities
         /// </summary>
         public static string ReplaceAccentsByIsoCode(this string value)
         {
-            if (value == null)
-                return null;
             var builder = new StringBuilder();
             foreach (var character in value)
             {

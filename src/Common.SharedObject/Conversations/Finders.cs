@@ -45,7 +45,7 @@ namespace Common.SharedObject.Conversations
         /// </summary>
         public RoleNote FindRoleNote(List<RoleEntity> actors, Guid id)
         {
-            return new EvaluatedItemsFinder().GetRoleNotes(actors).FirstOrDefault(a => a.Id == id);
+            return EvaluatedItemsFinder.GetRoleNotes(actors).FirstOrDefault(a => a.Id == id);
         }
     }
 
@@ -70,7 +70,7 @@ namespace Common.SharedObject.Conversations
             return GetRoleNotes(actors).Where(a => a.Noter == noter).ToList();
         }
 
-        internal IEnumerable<RoleNote> GetRoleNotes(List<RoleEntity> actors)
+        internal static IEnumerable<RoleNote> GetRoleNotes(List<RoleEntity> actors)
         {
             return (actors ?? new List<RoleEntity>()).SelectMany(a => a.Notes ?? new List<RoleNote>());
         }
