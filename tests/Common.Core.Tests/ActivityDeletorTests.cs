@@ -82,7 +82,7 @@ namespace Common.Core.Tests
         }
 
         [Theory]
-        [InlineData("CommentOnSeries", "series", typeof(MovieNotExistException))]
+        [InlineData("CommentOnSeries", "series", typeof(SeriesNotExistException))]
         [InlineData("CommentOnCriticEpisode", "series", typeof(SeriesNotExistException))]
         [InlineData("LikeOnSeason", "season", typeof(SeasonNotExistException))]
         [InlineData("CommentOnEpisode", "episode", typeof(EpisodeNotExistException))]

@@ -137,6 +137,27 @@ namespace Common.Core.Tests
             Assert.Equal(new[] { second.Image }, entityPhotos.Select(a => a.Image));
         }
 
+        [Theory]
+        [InlineData("episode category")]
+        [InlineData("movie category")]
+        [InlineData("movie role")]
+        public void UploadThenDelete_WhenOnlyTheMembersCopyHoldsTheNote(string kind)
+        {
+            _movie.LocalCritics[0].Id = _movie.Actors[1].Notes[0].Id = Guid.NewGuid();
+            _series.Seasons[0].Episodes[0].LocalCritics[0].Id = Guid.NewGuid();
+            Store.Save(_movie);
+            Store.Save(_series);
+            var (upload, delete) = Handler(kind);
+
+            var photo = upload(PngDataUri());
+            Assert.Equal(new[] { photo.Image }, Photos(kind).Item1.Select(a => a.Image));
+
+            delete(photo.Image);
+
+            Assert.False(File.Exists(StoredFile(photo.Image)));
+            Assert.Equal((0, null), (Photos(kind).Item1.Count, Photos(kind).Item2));
+        }
+
         [Fact]
         public void PersonRolePhoto_IsStoredUnderThePersonsRoles()
         {

@@ -30,7 +30,7 @@ namespace Common.Core.Activities.Deletors {
 
       var series = Container.Resolve<ISeriesProvider>().GetSeriesId(CommentOnEpisodeActivity.SeriesId);
 
-      if (series == null) throw new MovieNotExistException(CommentOnEpisodeActivity.SeriesId);
+      if (series == null) throw new SeriesNotExistException(CommentOnEpisodeActivity.SeriesId);
 
       var season = series.Seasons?.FirstOrDefault(a => a.Id == CommentOnEpisodeActivity.SeasonId);
 

@@ -29,7 +29,7 @@ namespace Common.Core.Activities.Deletors {
 
       var series = Container.Resolve<ISeriesProvider>().GetSeriesId(CommentOnSeasonActivity.SeriesId);
 
-      if (series == null) throw new MovieNotExistException(CommentOnSeasonActivity.SeriesId);
+      if (series == null) throw new SeriesNotExistException(CommentOnSeasonActivity.SeriesId);
 
       var season = series.Seasons?.FirstOrDefault(a => a.Id == CommentOnSeasonActivity.SeasonId);
 

@@ -28,7 +28,7 @@ namespace Common.Core.Activities.Deletors {
 
       var series = Container.Resolve<ISeriesProvider>().GetSeriesId(CommentOnSeriesActivity.SeriesId);
 
-      if (series == null) throw new MovieNotExistException(CommentOnSeriesActivity.SeriesId);
+      if (series == null) throw new SeriesNotExistException(CommentOnSeriesActivity.SeriesId);
 
       // A surviving comment keeps the activity. A null comment list lets removal proceed.
       if (series.Comments?.FirstOrDefault(a => a.Id == CommentOnSeriesActivity.CommentId) != null) return false;

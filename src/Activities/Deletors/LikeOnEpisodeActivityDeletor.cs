@@ -30,7 +30,7 @@ namespace Common.Core.Activities.Deletors {
 
       var series = Container.Resolve<ISeriesProvider>().GetSeriesId(LikeOnEpisodeActivity.SeriesId);
 
-      if (series == null) throw new MovieNotExistException(LikeOnEpisodeActivity.SeriesId);
+      if (series == null) throw new SeriesNotExistException(LikeOnEpisodeActivity.SeriesId);
 
       var season = series.Seasons?.FirstOrDefault(a => a.Id == LikeOnEpisodeActivity.SeasonId);
 

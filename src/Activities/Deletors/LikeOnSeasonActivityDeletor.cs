@@ -28,7 +28,7 @@ namespace Common.Core.Activities.Deletors {
 
       var series = Container.Resolve<ISeriesProvider>().GetSeriesId(LikeOnSeasonActivity.SeriesId);
 
-      if (series == null) throw new MovieNotExistException(LikeOnSeasonActivity.SeriesId);
+      if (series == null) throw new SeriesNotExistException(LikeOnSeasonActivity.SeriesId);
 
       var season = series.Seasons?.FirstOrDefault(a => a.Id == LikeOnSeasonActivity.SeasonId);
 

@@ -28,7 +28,7 @@ namespace Common.Core.Activities.Deletors {
 
       var series = Container.Resolve<ISeriesProvider>().GetSeriesId(LikeOnSeriesActivity.SeriesId);
 
-      if (series == null) throw new MovieNotExistException(LikeOnSeriesActivity.SeriesId);
+      if (series == null) throw new SeriesNotExistException(LikeOnSeriesActivity.SeriesId);
 
       // Matches on liker. A null like list is treated as no like.
       if (series.Likes?.FirstOrDefault(a => a.Liker == LikeOnSeriesActivity.LikerId) != null) return false;

@@ -63,8 +63,11 @@ namespace Common.Core.Files.Recorders
                     throw new Exception($"cannot get image from {seoPage}");
                 // The screenshot is fetched back from its source address as bytes, and those bytes
                 // are what goes over FTP.
-                var buffer = new WebClient().DownloadData(src);
-                imageLocalRecorder.SaveFileByFtp(buffer);
+                using (var webClient = new WebClient())
+                {
+                    var buffer = webClient.DownloadData(src);
+                    imageLocalRecorder.SaveFileByFtp(buffer);
+                }
             }
             return src;
         }

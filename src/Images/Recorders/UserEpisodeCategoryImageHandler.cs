@@ -95,11 +95,11 @@ namespace Common.Core.Images.Recorders
                 Logger.Info("adding image on user note");
                 Container.Resolve<IUserUpdater>().UpdateUser(user);
 
-                //add on series
+                //add on series; an episode without that note keeps no copy
                 var evaluatedItem = Container.Resolve<IEvaluatedItemFinder>().FindCategoryNote(episode.LocalCritics, categoryNoteId);
-                if (evaluatedItem.Photos == null)
+                if (evaluatedItem != null && evaluatedItem.Photos == null)
                     evaluatedItem.Photos = new System.Collections.Generic.List<Photo>();
-                if (evaluatedItem.Photos.All(a => a.Image != photo.Image))
+                if (evaluatedItem != null && evaluatedItem.Photos.All(a => a.Image != photo.Image))
                     evaluatedItem.Photos.Add(photo);
 
                 Logger.Info("adding image on series data");
@@ -117,8 +117,8 @@ namespace Common.Core.Images.Recorders
         }
 
         /// <summary>
-        /// imageUrl must equal a stored Photo.Image exactly. Unlike Upload, a missing critique item
-        /// here is tolerated.
+        /// imageUrl must equal a stored Photo.Image exactly. As in Upload, a missing critique item
+        /// is tolerated.
         /// </summary>
         public void Delete(string userId, string seriesId, string seasonId, string episodeId, Guid categoryNoteId, string imageUrl)
         {

@@ -86,11 +86,11 @@ namespace Common.Core.Images.Recorders
                 Container.Resolve<IUserUpdater>().UpdateUser(user);
 
                 // The movie-side note is searched in the movie's LocalCritics by the same category
-                // note id.
+                // note id; a movie without that note keeps no copy.
                 var categoryNoteMovie = Container.Resolve<IEvaluatedItemFinder>().FindCategoryNote(movie.LocalCritics, categoryNoteId);
-                if (null == categoryNoteMovie.Photos)
+                if (null != categoryNoteMovie && null == categoryNoteMovie.Photos)
                     categoryNoteMovie.Photos = new System.Collections.Generic.List<Photo>();
-                if (categoryNoteMovie.Photos.All(a => a.Image != photo.Image))
+                if (null != categoryNoteMovie && categoryNoteMovie.Photos.All(a => a.Image != photo.Image))
                     categoryNoteMovie.Photos.Add(photo);
                 Logger.Info($"adding image on movie data");
                 Container.Resolve<IMovieUpdater>(EntityUpdaterType.Normal.ToString()).Update(movie);
@@ -166,7 +166,8 @@ namespace Common.Core.Images.Recorders
 
                 // Both sides are filtered with the same URL so the two copies end with the same
                 // photos.
-                categoryNote.Photos = categoryNote.Photos?.Where(a => a.Image != photo.Image).ToList();
+                if (null != categoryNote)
+                    categoryNote.Photos = categoryNote.Photos?.Where(a => a.Image != photo.Image).ToList();
                 Logger.Info($"commit movie data");
                 Container.Resolve<IMovieUpdater>(EntityUpdaterType.Normal.ToString()).Update(movie);
 

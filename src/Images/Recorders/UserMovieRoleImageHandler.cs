@@ -80,11 +80,12 @@ namespace Common.Core.Images.Recorders
                 // the two copies differ.
                 Container.Resolve<IUserUpdater>().UpdateUser(user);
 
-                // The movie-side note is searched in the movie's Actors by the same role note id.
+                // The movie-side note is searched in the movie's Actors by the same role note id; a
+                // movie without that note keeps no copy.
                 var actorNoteMovie = Container.Resolve<IEvaluatedItemFinder>().FindRoleNote(movie.Actors, roleNoteId);
-                if (null == actorNoteMovie.Photos)
+                if (null != actorNoteMovie && null == actorNoteMovie.Photos)
                     actorNoteMovie.Photos = new System.Collections.Generic.List<Photo>();
-                if (actorNoteMovie.Photos.All(a => a.Image != photo.Image))
+                if (null != actorNoteMovie && actorNoteMovie.Photos.All(a => a.Image != photo.Image))
                     actorNoteMovie.Photos.Add(photo);
                 Logger.Info($"adding image on movie data");
                 Container.Resolve<IMovieUpdater>(EntityUpdaterType.Normal.ToString()).Update(movie);
@@ -156,7 +157,8 @@ namespace Common.Core.Images.Recorders
                 Logger.Info($"commit user data");
                 Container.Resolve<IUserUpdater>().UpdateUser(user);
 
-                roleNote.Photos = roleNote.Photos?.Where(a => a.Image != photo.Image).ToList();
+                if (null != roleNote)
+                    roleNote.Photos = roleNote.Photos?.Where(a => a.Image != photo.Image).ToList();
                 Logger.Info($"commit series data");
                 Container.Resolve<IMovieUpdater>(EntityUpdaterType.Normal.ToString()).Update(movie);
 

@@ -104,9 +104,11 @@ namespace Common.Core.Images.Recorders
                         throw new Exception($"cannot get image from {noteUrl}");
                     // The capture result is read as an address and downloaded, and those bytes are
                     // what go to FTP.
-                    var wbClient = new WebClient();
-                    var bytes = wbClient.DownloadData(result);
-                    recorder.SaveFileByFtp(bytes);
+                    using (var wbClient = new WebClient())
+                    {
+                        var bytes = wbClient.DownloadData(result);
+                        recorder.SaveFileByFtp(bytes);
+                    }
                     return result;
                 }
             }
