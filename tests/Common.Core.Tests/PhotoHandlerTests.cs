@@ -154,8 +154,10 @@ namespace Common.Core.Tests
 
             delete(photo.Image);
 
+            var (userPhotos, entityPhotos) = Photos(kind);
             Assert.False(File.Exists(StoredFile(photo.Image)));
-            Assert.Equal((0, null), (Photos(kind).Item1.Count, Photos(kind).Item2));
+            Assert.Empty(userPhotos);
+            Assert.Null(entityPhotos);
         }
 
         [Fact]
