@@ -29,7 +29,7 @@ namespace Common.Core.Images.Recorders
 
     public interface IUserMovieCategoryImageLocalRecorder : IImageLocalRecorder
     {
-        void InitData(string userId, string movieId, string roleNoteId, string photoId);
+        void InitData(string userId, string movieId, string categoryNoteId, string photoId);
     }
 
     public interface IUserMovieRoleImageLocalRecorder : IImageLocalRecorder

@@ -13,14 +13,14 @@ namespace Common.Core.Images.Recorders
     {
         private string _userId;
         private string _movieId;
-        private string _roleNoteId;
+        private string _categoryNoteId;
         private string _photoId;
 
-        public void InitData(string userId, string movieId, string roleNoteId, string photoId)
+        public void InitData(string userId, string movieId, string categoryNoteId, string photoId)
         {
             _userId = userId;
             _movieId = movieId;
-            _roleNoteId = roleNoteId;
+            _categoryNoteId = categoryNoteId;
             _photoId = photoId;
         }
 
@@ -42,17 +42,17 @@ namespace Common.Core.Images.Recorders
         public override string GetLocalPathFile()
         {
             // The local path uses backslashes, while the public and FTP paths use forward slashes.
-            return $@"{ConfigurationManager.AppSettings["images-local-location"]}\Users\{_userId}\Movies\{_movieId}\CategoryNotes\{_roleNoteId}\Images\{_photoId}{GetExtension()}";
+            return $@"{ConfigurationManager.AppSettings["images-local-location"]}\Users\{_userId}\Movies\{_movieId}\CategoryNotes\{_categoryNoteId}\Images\{_photoId}{GetExtension()}";
         }
 
         public override string GetPublicPathFile()
         {
-            return $"{ConfigurationManager.AppSettings["images-public-location"]}/Users/{_userId}/Movies/{_movieId}/CategoryNotes/{_roleNoteId}/Images/{_photoId}{GetExtension()}";
+            return $"{ConfigurationManager.AppSettings["images-public-location"]}/Users/{_userId}/Movies/{_movieId}/CategoryNotes/{_categoryNoteId}/Images/{_photoId}{GetExtension()}";
         }
 
         public override string GetFtpDirectoryPath()
         {
-            return $"{ConfigurationManager.AppSettings["ftp-host"]}/Users/{_userId}/Movies/{_movieId}/CategoryNotes/{_roleNoteId}/Images";
+            return $"{ConfigurationManager.AppSettings["ftp-host"]}/Users/{_userId}/Movies/{_movieId}/CategoryNotes/{_categoryNoteId}/Images";
         }
 
         public override string GetFtpFilePath()
