@@ -74,16 +74,16 @@ namespace Common.Core.Files.Recorders
                 // The description priority is: a comment in a critic written by the member, then a
                 // comment in the member's Scenario local critic, then the synopsis, then the
                 // title. The local critic counts only when no critic by the member exists.
-                var localCritic = movie.Critics.FirstOrDefault(a => a.Noter == userId);
-                var myLocalCritic = Container.Resolve<Common.SharedObject.Conversations.IEvaluatedItemFinder>().GetResponse(movie.LocalCritics, userId, EvaluateElementType.Scenario);
+                var critic = movie.Critics.FirstOrDefault(a => a.Noter == userId);
+                var localCritic = Container.Resolve<Common.SharedObject.Conversations.IEvaluatedItemFinder>().GetResponse(movie.LocalCritics, userId, EvaluateElementType.Scenario);
 
-                if (localCritic != null && !Utility.IsNullOrEmpty(localCritic.Comment))
+                if (critic != null && !Utility.IsNullOrEmpty(critic.Comment))
+                {
+                    description = critic.Comment;
+                }
+                if (critic == null && localCritic != null && !Utility.IsNullOrEmpty(localCritic.Comment))
                 {
                     description = localCritic.Comment;
-                }
-                if (localCritic == null && myLocalCritic != null && !Utility.IsNullOrEmpty(myLocalCritic.Comment))
-                {
-                    description = myLocalCritic.Comment;
                 }
 
                 var seoInfo = new TwitterSeoInfo
