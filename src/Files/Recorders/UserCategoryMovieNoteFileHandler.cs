@@ -65,10 +65,7 @@ namespace Common.Core.Files.Recorders
                 // The fallback description adds the release date in dd/MM/yyyy form, for example
                 // "sortis le 05/03/2019".
                 var description = Utility.IsNullOrEmpty(critic.Comment) ? GetComputedDescription($"{critic.Note}/5 pour {categoryLabel} du film {movie.GetName()} sortis le {movie.ReleaseDate:dd/MM/yyyy}") : critic.Comment;
-                var image = movie.GetImage();
-                // This replaces the film poster assigned on the line above, so the page always
-                // shows the generated rating image.
-                image = Container.Resolve<IUserNoteImageGenerator>(GetLoggerParam()).GetMovieNoteImage(userId, movieId, critic.Id.ToString());
+                var image = Container.Resolve<IUserNoteImageGenerator>(GetLoggerParam()).GetMovieNoteImage(userId, movieId, critic.Id.ToString());
                 template = template.Replace("{{card_type}}", "summary_large_image")
                        .Replace("{{title}}", Utility.ReplaceAccentsByIsoCode(WebUtility.HtmlEncode(title)))
                        .Replace("{{description}}", Utility.ReplaceAccentsByIsoCode(WebUtility.HtmlEncode(description)))
