@@ -56,9 +56,9 @@ namespace Common.Core.Files.Recorders
                 // A fixed 15 second pause after the element appears gives the page time to finish
                 // rendering before the screenshot. Each image therefore takes at least 15 seconds.
                 Thread.Sleep(15000);
-                var myDynamicElement = driver.FindElementById(elementId);
+                var element = driver.FindElementById(elementId);
                 src = _container.Resolve<IElementScreenShorter>(new ParameterOverride("logger", _logger))
-                    .ScreenShort(driver, myDynamicElement, imageLocalRecorder);
+                    .ScreenShort(driver, element, imageLocalRecorder);
                 if (src.IsNullOrEmpty())
                     throw new Exception($"cannot get image from {seoPage}");
                 // The screenshot is fetched back from its source address as bytes, and those bytes
