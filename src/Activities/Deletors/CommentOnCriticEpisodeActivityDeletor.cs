@@ -24,35 +24,35 @@ namespace Common.Core.Activities.Deletors {
       if (activity == null) return false;
 
       // Matching id with another activity kind throws.
-      if (!(activity is CommentOnCriticEpisodeData CommentOnCriticEpisodeActivity)) throw new InvalidCastException("activity");
+      if (!(activity is CommentOnCriticEpisodeData commentOnCriticEpisodeActivity)) throw new InvalidCastException("activity");
 
-      var series = Container.Resolve<ISeriesProvider>().GetSeriesId(CommentOnCriticEpisodeActivity.SeriesId);
+      var series = Container.Resolve<ISeriesProvider>().GetSeriesId(commentOnCriticEpisodeActivity.SeriesId);
 
-      if (series == null) throw new SeriesNotExistException(CommentOnCriticEpisodeActivity.SeriesId);
+      if (series == null) throw new SeriesNotExistException(commentOnCriticEpisodeActivity.SeriesId);
 
-      var season = series.Seasons?.FirstOrDefault(a => a.Id == CommentOnCriticEpisodeActivity.SeasonId);
+      var season = series.Seasons?.FirstOrDefault(a => a.Id == commentOnCriticEpisodeActivity.SeasonId);
 
-      if (season == null) throw new SeasonNotExistException(CommentOnCriticEpisodeActivity.SeriesId, CommentOnCriticEpisodeActivity.SeasonId);
+      if (season == null) throw new SeasonNotExistException(commentOnCriticEpisodeActivity.SeriesId, commentOnCriticEpisodeActivity.SeasonId);
 
-      var episode = season.Episodes?.FirstOrDefault(a => a.Id == CommentOnCriticEpisodeActivity.EpisodeId);
+      var episode = season.Episodes?.FirstOrDefault(a => a.Id == commentOnCriticEpisodeActivity.EpisodeId);
 
-      if (episode == null) throw new EpisodeNotExistException(CommentOnCriticEpisodeActivity.SeriesId, CommentOnCriticEpisodeActivity.SeasonId, CommentOnCriticEpisodeActivity.EpisodeId);
+      if (episode == null) throw new EpisodeNotExistException(commentOnCriticEpisodeActivity.SeriesId, commentOnCriticEpisodeActivity.SeasonId, commentOnCriticEpisodeActivity.EpisodeId);
 
       // A null review list yields null here, so it counts as a deleted review.
-      var critic = episode.Critics?.Find(a => a.Id == CommentOnCriticEpisodeActivity.CriticId);
+      var critic = episode.Critics?.Find(a => a.Id == commentOnCriticEpisodeActivity.CriticId);
 
       // With the review gone its comments are gone too, so the activity is removed without
       // checking the comment.
       if (critic == null) {
-          user.Activities.RemoveAll(a => a.Id == CommentOnCriticEpisodeActivity.Id);
+          user.Activities.RemoveAll(a => a.Id == commentOnCriticEpisodeActivity.Id);
         return true;
       }
 
       // The comment still exists under the review, so the activity stays.
-      if (critic.Comments?.FirstOrDefault(a => a.Id == CommentOnCriticEpisodeActivity.CommentId) != null) return false;
+      if (critic.Comments?.FirstOrDefault(a => a.Id == commentOnCriticEpisodeActivity.CommentId) != null) return false;
 
       // Removes all entries with this id, duplicates included.
-      user.Activities.RemoveAll(a => a.Id == CommentOnCriticEpisodeActivity.Id);
+      user.Activities.RemoveAll(a => a.Id == commentOnCriticEpisodeActivity.Id);
 
       return true;
     }

@@ -23,29 +23,29 @@ namespace Common.Core.Activities.Deletors {
       // A null or empty activity list, or an unknown id, yields false with nothing changed.
       var activity = user.Activities?.FirstOrDefault(a => a.Id == activityId);
       if (activity == null) return false;
-      var CommentOnEpisodeActivity = activity as CommentOnEpisodeData;
+      var commentOnEpisodeActivity = activity as CommentOnEpisodeData;
 
       // The id matched but the entry is another activity kind, so it is not handled here.
-      if (CommentOnEpisodeActivity == null) throw new InvalidCastException("activity");
+      if (commentOnEpisodeActivity == null) throw new InvalidCastException("activity");
 
-      var series = Container.Resolve<ISeriesProvider>().GetSeriesId(CommentOnEpisodeActivity.SeriesId);
+      var series = Container.Resolve<ISeriesProvider>().GetSeriesId(commentOnEpisodeActivity.SeriesId);
 
-      if (series == null) throw new SeriesNotExistException(CommentOnEpisodeActivity.SeriesId);
+      if (series == null) throw new SeriesNotExistException(commentOnEpisodeActivity.SeriesId);
 
-      var season = series.Seasons?.FirstOrDefault(a => a.Id == CommentOnEpisodeActivity.SeasonId);
+      var season = series.Seasons?.FirstOrDefault(a => a.Id == commentOnEpisodeActivity.SeasonId);
 
-      if (season == null) throw new SeasonNotExistException(CommentOnEpisodeActivity.SeriesId, CommentOnEpisodeActivity.SeasonId);
+      if (season == null) throw new SeasonNotExistException(commentOnEpisodeActivity.SeriesId, commentOnEpisodeActivity.SeasonId);
 
-      var episode = season.Episodes?.FirstOrDefault(a => a.Id == CommentOnEpisodeActivity.EpisodeId);
+      var episode = season.Episodes?.FirstOrDefault(a => a.Id == commentOnEpisodeActivity.EpisodeId);
 
-      if (episode == null) throw new EpisodeNotExistException(CommentOnEpisodeActivity.SeriesId, CommentOnEpisodeActivity.SeasonId, CommentOnEpisodeActivity.EpisodeId);
+      if (episode == null) throw new EpisodeNotExistException(commentOnEpisodeActivity.SeriesId, commentOnEpisodeActivity.SeasonId, commentOnEpisodeActivity.EpisodeId);
 
       // The comment still exists, so the activity stays and false is returned. A null comment list
       // counts as no comment, so removal goes ahead.
-      if (episode.Comments?.FirstOrDefault(a => a.Id == CommentOnEpisodeActivity.CommentId) != null) return false;
+      if (episode.Comments?.FirstOrDefault(a => a.Id == commentOnEpisodeActivity.CommentId) != null) return false;
 
       // Removes every entry sharing this id, so duplicates go together.
-      user.Activities.RemoveAll(a => a.Id == CommentOnEpisodeActivity.Id);
+      user.Activities.RemoveAll(a => a.Id == commentOnEpisodeActivity.Id);
 
       return true;
     }

@@ -22,24 +22,24 @@ namespace Common.Core.Activities.Deletors {
       // Null activities or an unknown id return false without changes.
       var activity = user.Activities?.FirstOrDefault(a => a.Id == activityId);
       if (activity == null) return false;
-      var CommentOnSeasonActivity = activity as CommentOnSeasonData;
+      var commentOnSeasonActivity = activity as CommentOnSeasonData;
 
       // An entry of another activity kind with this id is rejected by throwing.
-      if (CommentOnSeasonActivity == null) throw new InvalidCastException("activity");
+      if (commentOnSeasonActivity == null) throw new InvalidCastException("activity");
 
-      var series = Container.Resolve<ISeriesProvider>().GetSeriesId(CommentOnSeasonActivity.SeriesId);
+      var series = Container.Resolve<ISeriesProvider>().GetSeriesId(commentOnSeasonActivity.SeriesId);
 
-      if (series == null) throw new SeriesNotExistException(CommentOnSeasonActivity.SeriesId);
+      if (series == null) throw new SeriesNotExistException(commentOnSeasonActivity.SeriesId);
 
-      var season = series.Seasons?.FirstOrDefault(a => a.Id == CommentOnSeasonActivity.SeasonId);
+      var season = series.Seasons?.FirstOrDefault(a => a.Id == commentOnSeasonActivity.SeasonId);
 
-      if (season == null) throw new SeasonNotExistException(CommentOnSeasonActivity.SeriesId, CommentOnSeasonActivity.SeasonId);
+      if (season == null) throw new SeasonNotExistException(commentOnSeasonActivity.SeriesId, commentOnSeasonActivity.SeasonId);
 
       // A null comment list is treated as empty, so the activity is removed.
-      if (season.Comments?.FirstOrDefault(a => a.Id == CommentOnSeasonActivity.CommentId) != null) return false;
+      if (season.Comments?.FirstOrDefault(a => a.Id == commentOnSeasonActivity.CommentId) != null) return false;
 
       // All entries with this id are removed, including duplicates.
-      user.Activities.RemoveAll(a => a.Id == CommentOnSeasonActivity.Id);
+      user.Activities.RemoveAll(a => a.Id == commentOnSeasonActivity.Id);
 
       return true;
     }

@@ -22,19 +22,19 @@ namespace Common.Core.Activities.Deletors {
       // Null activities or an unknown id return false.
       var activity = user.Activities?.FirstOrDefault(a => a.Id == activityId);
       if (activity == null) return false;
-      var CommentOnSeriesActivity = activity as CommentOnSeriesData;
+      var commentOnSeriesActivity = activity as CommentOnSeriesData;
 
-      if (CommentOnSeriesActivity == null) throw new InvalidCastException("activity");
+      if (commentOnSeriesActivity == null) throw new InvalidCastException("activity");
 
-      var series = Container.Resolve<ISeriesProvider>().GetSeriesId(CommentOnSeriesActivity.SeriesId);
+      var series = Container.Resolve<ISeriesProvider>().GetSeriesId(commentOnSeriesActivity.SeriesId);
 
-      if (series == null) throw new SeriesNotExistException(CommentOnSeriesActivity.SeriesId);
+      if (series == null) throw new SeriesNotExistException(commentOnSeriesActivity.SeriesId);
 
       // A surviving comment keeps the activity. A null comment list lets removal proceed.
-      if (series.Comments?.FirstOrDefault(a => a.Id == CommentOnSeriesActivity.CommentId) != null) return false;
+      if (series.Comments?.FirstOrDefault(a => a.Id == commentOnSeriesActivity.CommentId) != null) return false;
 
       // Duplicates sharing this id are removed together.
-      user.Activities.RemoveAll(a => a.Id == CommentOnSeriesActivity.Id);
+      user.Activities.RemoveAll(a => a.Id == commentOnSeriesActivity.Id);
 
       return true;
     }

@@ -23,29 +23,29 @@ namespace Common.Core.Activities.Deletors {
       // Null activities or an unknown id return false untouched.
       var activity = user.Activities?.FirstOrDefault(a => a.Id == activityId);
       if (activity == null) return false;
-      var LikeOnEpisodeActivity = activity as LikeOnEpisodeData;
+      var likeOnEpisodeActivity = activity as LikeOnEpisodeData;
 
       // Matching id but different activity kind throws.
-      if (LikeOnEpisodeActivity == null) throw new InvalidCastException("activity");
+      if (likeOnEpisodeActivity == null) throw new InvalidCastException("activity");
 
-      var series = Container.Resolve<ISeriesProvider>().GetSeriesId(LikeOnEpisodeActivity.SeriesId);
+      var series = Container.Resolve<ISeriesProvider>().GetSeriesId(likeOnEpisodeActivity.SeriesId);
 
-      if (series == null) throw new SeriesNotExistException(LikeOnEpisodeActivity.SeriesId);
+      if (series == null) throw new SeriesNotExistException(likeOnEpisodeActivity.SeriesId);
 
-      var season = series.Seasons?.FirstOrDefault(a => a.Id == LikeOnEpisodeActivity.SeasonId);
+      var season = series.Seasons?.FirstOrDefault(a => a.Id == likeOnEpisodeActivity.SeasonId);
 
-      if (season == null) throw new SeasonNotExistException(LikeOnEpisodeActivity.SeriesId, LikeOnEpisodeActivity.SeasonId);
+      if (season == null) throw new SeasonNotExistException(likeOnEpisodeActivity.SeriesId, likeOnEpisodeActivity.SeasonId);
 
-      var episode = season.Episodes?.FirstOrDefault(a => a.Id == LikeOnEpisodeActivity.EpisodeId);
+      var episode = season.Episodes?.FirstOrDefault(a => a.Id == likeOnEpisodeActivity.EpisodeId);
 
-      if (episode == null) throw new EpisodeNotExistException(LikeOnEpisodeActivity.SeriesId, LikeOnEpisodeActivity.SeasonId, LikeOnEpisodeActivity.EpisodeId);
+      if (episode == null) throw new EpisodeNotExistException(likeOnEpisodeActivity.SeriesId, likeOnEpisodeActivity.SeasonId, likeOnEpisodeActivity.EpisodeId);
 
       // The match is by liker, not by like id. Any like by the same liker keeps the activity. A
       // null like list means removal.
-      if (episode.Likes?.FirstOrDefault(a => a.Liker == LikeOnEpisodeActivity.LikerId) != null) return false;
+      if (episode.Likes?.FirstOrDefault(a => a.Liker == likeOnEpisodeActivity.LikerId) != null) return false;
 
       // Every entry with this id goes, duplicates included.
-      user.Activities.RemoveAll(a => a.Id == LikeOnEpisodeActivity.Id);
+      user.Activities.RemoveAll(a => a.Id == likeOnEpisodeActivity.Id);
 
       return true;
     }

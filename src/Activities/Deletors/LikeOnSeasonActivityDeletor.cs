@@ -22,24 +22,24 @@ namespace Common.Core.Activities.Deletors {
       // Null activities or an unknown id return false.
       var activity = user.Activities?.FirstOrDefault(a => a.Id == activityId);
       if (activity == null) return false;
-      var LikeOnSeasonActivity = activity as LikeOnSeasonData;
+      var likeOnSeasonActivity = activity as LikeOnSeasonData;
 
-      if (LikeOnSeasonActivity == null) throw new InvalidCastException("activity");
+      if (likeOnSeasonActivity == null) throw new InvalidCastException("activity");
 
-      var series = Container.Resolve<ISeriesProvider>().GetSeriesId(LikeOnSeasonActivity.SeriesId);
+      var series = Container.Resolve<ISeriesProvider>().GetSeriesId(likeOnSeasonActivity.SeriesId);
 
-      if (series == null) throw new SeriesNotExistException(LikeOnSeasonActivity.SeriesId);
+      if (series == null) throw new SeriesNotExistException(likeOnSeasonActivity.SeriesId);
 
-      var season = series.Seasons?.FirstOrDefault(a => a.Id == LikeOnSeasonActivity.SeasonId);
+      var season = series.Seasons?.FirstOrDefault(a => a.Id == likeOnSeasonActivity.SeasonId);
 
-      if (season == null) throw new SeasonNotExistException(LikeOnSeasonActivity.SeriesId, LikeOnSeasonActivity.SeasonId);
+      if (season == null) throw new SeasonNotExistException(likeOnSeasonActivity.SeriesId, likeOnSeasonActivity.SeasonId);
 
       // Matches on liker alone, so any like from that liker keeps the entry. A null like list
       // allows removal.
-      if (season.Likes?.FirstOrDefault(a => a.Liker == LikeOnSeasonActivity.LikerId) != null) return false;
+      if (season.Likes?.FirstOrDefault(a => a.Liker == likeOnSeasonActivity.LikerId) != null) return false;
 
       // Removes all entries with this id.
-      user.Activities.RemoveAll(a => a.Id == LikeOnSeasonActivity.Id);
+      user.Activities.RemoveAll(a => a.Id == likeOnSeasonActivity.Id);
 
       return true;
     }

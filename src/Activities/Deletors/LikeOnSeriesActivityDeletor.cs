@@ -22,18 +22,18 @@ namespace Common.Core.Activities.Deletors {
       // Null activities or an unknown id return false.
       var activity = user.Activities?.FirstOrDefault(a => a.Id == activityId);
       if (activity == null) return false;
-      var LikeOnSeriesActivity = activity as LikeOnSeriesData;
+      var likeOnSeriesActivity = activity as LikeOnSeriesData;
 
-      if (LikeOnSeriesActivity == null) throw new InvalidCastException("activity");
+      if (likeOnSeriesActivity == null) throw new InvalidCastException("activity");
 
-      var series = Container.Resolve<ISeriesProvider>().GetSeriesId(LikeOnSeriesActivity.SeriesId);
+      var series = Container.Resolve<ISeriesProvider>().GetSeriesId(likeOnSeriesActivity.SeriesId);
 
-      if (series == null) throw new SeriesNotExistException(LikeOnSeriesActivity.SeriesId);
+      if (series == null) throw new SeriesNotExistException(likeOnSeriesActivity.SeriesId);
 
       // Matches on liker. A null like list is treated as no like.
-      if (series.Likes?.FirstOrDefault(a => a.Liker == LikeOnSeriesActivity.LikerId) != null) return false;
+      if (series.Likes?.FirstOrDefault(a => a.Liker == likeOnSeriesActivity.LikerId) != null) return false;
 
-      user.Activities.RemoveAll(a => a.Id == LikeOnSeriesActivity.Id);
+      user.Activities.RemoveAll(a => a.Id == likeOnSeriesActivity.Id);
 
       return true;
     }
