@@ -22,8 +22,9 @@ namespace Common.Core.Images.Recorders
 
         /// <summary>
         /// Stores the image on the FTP server, then records the same Photo object on the viewer's
-        /// category note and on the episode's critique item. The user record is committed before
-        /// the series. If the series update throws, the user change is already stored.
+        /// category note and, when there is one, on the episode's critique item. The user record is
+        /// committed before the series. If the series update throws, the user change is already
+        /// stored.
         /// </summary>
         public Photo Upload(string userId, string seriesId, string seasonId, string episodeId, Guid categoryNoteId, string imageUriData)
         {
